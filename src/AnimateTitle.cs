@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class AnimateTitle : MonoBehaviour {
+	public float direction = 0.012f;
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Reverses rotation once z leaves the five degree band; eulerAngles are 0 to 360, so
+		// values just below zero read near 360 and also trigger the flip.
+		if (transform.rotation.eulerAngles.z > 5.0f || transform.rotation.eulerAngles.z < -5.0f)
+			direction *= -1.0f;
+		transform.Rotate (direction, direction, direction);
+	}
+}
