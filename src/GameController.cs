@@ -335,7 +335,7 @@ public class GameController : MonoBehaviour {
                         
             foreach (var grid_block in parser.list_cubes)
             {
-                if (grid_block.type == GridParser.Block.Squared)
+                if (grid_block.type == GridParser.BlockType.Cube)
                 {
                     // Move the cube to a top posittion at the beginning
                     Vector3 pos = new Vector3((float)grid_block.y - vertical_offset, 0f,
