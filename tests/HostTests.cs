@@ -1,0 +1,210 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The jobs of the game, played through the host's scenes as a player would, each in a fresh save.
+static class Play
+{
+    // Starts a scene with the chosen stage and level, and the gold already saved.
+    public static string Start(string scene, int stage = 1, int level = 0, int gold = 0, bool android = false)
+    {
+        GameProperties.class_level = stage;
+        GameProperties.min_level = level;
+        GameProperties.max_level = 9;
+        GameProperties.last_class = -1;
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        SaveLoad.Load();
+        SaveLoad.meta.gold = gold;
+        SaveLoad.Save();
+        Host.Start(scene, android, Application.persistentDataPath);
+        return Application.persistentDataPath;
+    }
+
+    // A board cell: its colour, its solution colour and the number of the block on it, or '.'.
+    public static string Cell(int row, int col) =>
+        Host.Screen().Split('\n').Skip(1).TakeWhile(l => l.StartsWith(" ")).ElementAt(row).Substring(4 * col + 1, 3);
+
+    public static string Output(Action act)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { act(); } finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
+    public static int SavedGold()
+    {
+        SaveLoad.Load();
+        return SaveLoad.meta.gold;
+    }
+}
+
+public class HostTests
+{
+    [Fact]
+    public void TheFirstUndoAfterAMoveIsFreeTheNextCostsGoldAndShortGoldShowsThePopup()
+    {
+        Play.Start("GameLevel", stage: 0, level: 1, gold: 1);
+        Host.Swipe(0, "down");
+        Host.Swipe(1, "right");
+        Host.Tap("Undo");
+        Assert.Equal('1', Play.Cell(2, 0)[2]);
+        Assert.Equal(1, Play.SavedGold());
+        Host.Tap("Undo");
+        Assert.Equal('0', Play.Cell(0, 0)[2]);
+        Assert.Equal(0, Play.SavedGold());
+        Assert.Contains("[Undo] (can't be pressed)", Host.Screen());
+
+        Host.Swipe(0, "down");
+        Host.Swipe(1, "right");
+        Host.Tap("Undo");
+        Host.Tap("Undo");
+        Assert.Equal('0', Play.Cell(1, 0)[2]);
+        Assert.Contains("Canvas/NoCoins/Text: Not enough gold", Host.Screen());
+        Host.Tap("Close");
+        Assert.DoesNotContain("NoCoins", Host.Screen());
+    }
+
+    [Fact]
+    public void AHintPlaysTheNextSolutionMoveAndABoughtHintReplaysFree()
+    {
+        string save = Play.Start("GameLevel", stage: 0, level: 1, gold: 20);
+        Host.Tap("Hint");
+        Assert.Equal('0', Play.Cell(0, 1)[2]);
+        Assert.Equal(15, Play.SavedGold());
+        Assert.Contains("Canvas/Hint/Cost: 10", Host.Screen());
+
+        Host.Start("GameLevel", false, save);
+        Assert.DoesNotContain("Canvas/Hint/Cost", Host.Screen());
+        Host.Tap("Hint");
+        Assert.Equal('0', Play.Cell(0, 1)[2]);
+        Assert.Equal(15, Play.SavedGold());
+        Assert.Contains("Canvas/Hint/Cost: 10", Host.Screen());
+    }
+
+    [Fact]
+    public void ResetPutsTheBlocksBackAndRestoresTheMoves()
+    {
+        Play.Start("GameLevel", stage: 0, level: 1);
+        Host.Swipe(1, "right");
+        Assert.Contains("Canvas/MovesLeft: 2", Host.Screen());
+        Host.Tap("Reset");
+        Assert.Equal("Bb1", Play.Cell(2, 0));
+        Assert.Equal("Wb.", Play.Cell(2, 2));
+        Assert.Contains("Canvas/MovesLeft: 3", Host.Screen());
+        Assert.Contains("[Reset] (can't be pressed)", Host.Screen());
+    }
+
+    [Fact]
+    public void TheStatusBarCountsGoldAndDoneLevelsAndShowsTheSavedGold()
+    {
+        Play.Start("MainMenu", gold: 12);
+        SaveLoad.stages.info[1] = new LevelScoreFieldV2 { hash = 1, is_done = true, is_gold = true };
+        SaveLoad.stages.info[2] = new LevelScoreFieldV2 { hash = 2, is_done = true };
+        SaveLoad.Save();
+        Host.Start("StageSelect", false, Application.persistentDataPath);
+        string screen = Host.Screen();
+        Assert.Contains("Canvas/StatusBar/StarCount/Text: 1", screen);
+        Assert.Contains("Canvas/StatusBar/FinishCount/Text: 2", screen);
+        Assert.Contains("Canvas/GoldCount/Text: 12", screen);
+    }
+
+    [Fact]
+    public void BackGoesFromTheLevelToStageSelectToTheMenuAndQuits()
+    {
+        Play.Start("GameLevel");
+        Host.Back();
+        Assert.StartsWith("== StageSelect", Host.Screen());
+        Host.Back();
+        Assert.StartsWith("== MainMenu", Host.Screen());
+        Host.Back();
+        Assert.True(Application.quit);
+    }
+
+    [Fact]
+    public void ClosingTheRewardedVideoAddsTwoGold()
+    {
+        Play.Start("MainMenu", gold: 3);
+        Host.Video();
+        Assert.Equal(5, Play.SavedGold());
+    }
+
+    [Fact]
+    public void FacebookIsInitialisedOnceAndShareSendsTheStoreLink()
+    {
+        string output = Play.Output(() =>
+        {
+            Play.Start("MainMenu");
+            Play.Start("MainMenu");
+            Host.Tap("Share");
+        });
+        Assert.True(output.Split('\n').Count(l => l == "FB.Init") <= 1);
+        Assert.Contains("FB.ShareLink https://play.google.com/store/apps/details?id=", output);
+        Assert.Contains("\"Swipe colored blocks until the grid is painted with matching colors.\"", output);
+    }
+
+    [Fact]
+    public void TheExampleMenusRefreshTheTokenLogAnEventAndGetTheAppLinks()
+    {
+        string output = Play.Output(() =>
+        {
+            Play.Start("AccessTokenMenu");
+            Host.Tap("Refresh Access Token");
+            Play.Start("AppEvents");
+            Host.Tap("Log FB App Event");
+            Play.Start("AppLinks");
+            Assert.DoesNotContain("Fetch Deferred App Link", Host.Screen());
+            Play.Start("AppLinks", android: true);
+            Host.Tap("Get App Link");
+            Host.Tap("Fetch Deferred App Link");
+        });
+        Assert.Contains("Result: FB.Mobile.RefreshCurrentAccessToken", output);
+        Assert.Contains("FB.LogAppEvent fb_mobile_achievement_unlocked", output);
+        Assert.Contains("Result: FB.GetAppLink", output);
+        Assert.Contains("Result: FB.Mobile.FetchDeferredAppLinkData", output);
+    }
+
+    static float Tilt(Transform t)
+    {
+        float z = t.rotation.eulerAngles.z;
+        return z > 180 ? z - 360 : z;
+    }
+
+    [Fact]
+    public void TheTitleAndTheBoardRockWithinFiveDegreesAndTheBackgroundCirclesWhereItStarted()
+    {
+        Play.Start("MainMenu");
+        Transform title = Player.Active<AnimateTitle>()[0].transform;
+        Transform background = Player.Active<AnimateBackground>()[0].transform;
+        Vector3 start = background.localPosition;
+        float highest = 0;
+        for (int i = 0; i < 1000; i++)
+        {
+            Host.Frames(1);
+            highest = Math.Max(highest, Tilt(title));
+            Assert.InRange(Tilt(title), -0.1f, 5.1f);
+            Assert.InRange((background.localPosition - start).magnitude, 0f, 2.01f);
+        }
+        Assert.True(highest > 4.9f);
+
+        Play.Start("GameLevel");
+        Transform board = Player.Active<GameController>()[0].transform;
+        for (int i = 0; i < 600; i++)
+        {
+            Host.Frames(1);
+            Assert.InRange(Tilt(board), -0.1f, 5.1f);
+        }
+    }
+
+    [Fact]
+    public void TheMenuTurnsVSyncOffForSixtyFramesASecond()
+    {
+        QualitySettings.vSyncCount = 1;
+        Application.targetFrameRate = -1;
+        Play.Start("MainMenu");
+        Assert.Equal((0, 60), (QualitySettings.vSyncCount, Application.targetFrameRate));
+    }
+}
