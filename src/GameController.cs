@@ -654,6 +654,11 @@ public class GameController : MonoBehaviour {
     }
     public void increaseTurnsElapsed()
     {
+        // The move ends: the cells it passed take the block's material, while the history record
+        // keeps their old materials for Undo.
+        foreach (var cell in last.cells)
+            cell.GetComponent<MeshRenderer>().material = last.blocks[0].GetComponent<MeshRenderer>().material;
+
         turns_left_to_star--;
         turns_elapsed++;
         undo_button.GetComponent<UndoButton>().setFree(true);

@@ -208,3 +208,84 @@ public class HostTests
         Assert.Equal((0, 60), (QualitySettings.vSyncCount, Application.targetFrameRate));
     }
 }
+
+public class PlayTests
+{
+    [Fact]
+    public void ASwipeSlidesTheBlockToTheHolePaintsItsPathAndTheTextsFollow()
+    {
+        Play.Start("GameLevel", stage: 0, level: 0);
+        Assert.Contains("Canvas/Tutorial/Message: Swipe the green block down", Host.Screen());
+
+        Play.Start("GameLevel", stage: 0, level: 1);
+        Assert.DoesNotContain("Canvas/Tutorial", Host.Screen());
+        Host.Swipe(0, "right");
+        Assert.Equal(new[] { "Rr.", "Rr0" }, new[] { Play.Cell(0, 0), Play.Cell(0, 1) });
+        Assert.Contains("Canvas/MovesLeft: 2", Host.Screen());
+        Assert.Contains("Canvas/TurnsToGold/Number: 1", Host.Screen());
+    }
+
+    [Fact]
+    public void ATouchSwipeStopsAtAnotherBlockAndAtTheEdge()
+    {
+        Play.Start("GameLevel", stage: 0, level: 1, android: true);
+        Host.Swipe(0, "down");
+        Assert.Equal(new[] { "Rw0", "Bb1" }, new[] { Play.Cell(1, 0), Play.Cell(2, 0) });
+        Host.Swipe(0, "right");
+        Assert.Equal(new[] { "Rw.", "Rw.", "Rw0" }, new[] { Play.Cell(1, 0), Play.Cell(1, 1), Play.Cell(1, 2) });
+    }
+
+    [Fact]
+    public void UndoBringsBackTheCellsColoursAndTheBlocksPlace()
+    {
+        Play.Start("GameLevel", stage: 0, level: 1);
+        Host.Swipe(1, "right");
+        Assert.Equal("Bb1", Play.Cell(2, 2));
+        Host.Tap("Undo");
+        Assert.Equal(new[] { "Bb1", "Wb.", "Wb." }, new[] { Play.Cell(2, 0), Play.Cell(2, 1), Play.Cell(2, 2) });
+    }
+
+    [Fact]
+    public void ALevelEndsInGoldWithinItsMovesSilverWithMoreAndGameOverWhenTheyRunOut()
+    {
+        Play.Start("GameLevel", stage: 1, level: 0);
+        Host.Swipe(0, "right");
+        string screen = Host.Screen();
+        Assert.Contains("Canvas/Finish/Panel/Acknowledge: Perfect!", screen);
+        Assert.Contains("Canvas/Finish/Panel/Win/Text: +10", screen);
+        Assert.Equal(10, Play.SavedGold());
+        Assert.True(SaveLoad.stages.info.Values.Single().is_gold);
+
+        Play.Start("GameLevel", stage: 0, level: 1);
+        Host.Swipe(0, "right");
+        Host.Swipe(0, "left");
+        Host.Swipe(1, "right");
+        Assert.Contains("Canvas/Finish/Panel/Acknowledge: Well done!", Host.Screen());
+        Assert.Contains("Canvas/Finish/Panel/Tip: Next time try with 1 less move.", Host.Screen());
+        Assert.Equal(0, Play.SavedGold());
+
+        Play.Start("GameLevel", stage: 0, level: 1);
+        Host.Swipe(0, "down");
+        Host.Swipe(0, "up");
+        Host.Swipe(1, "right");
+        Assert.Contains("Canvas/Finish/Panel/Acknowledge: Don't give up!", Host.Screen());
+        Assert.DoesNotContain("[Next]", Host.Screen());
+    }
+
+    [Fact]
+    public void NextShowsAnAdAndLoadsTheNextLevelAndAfterTheStagesLastLevelExits()
+    {
+        Play.Start("GameLevel", stage: 1, level: 0);
+        Host.Swipe(0, "right");
+        string output = Play.Output(() => Host.Tap("Next"));
+        Assert.Contains("Ad ca-app-pub-0000000000000000/0000000000 shown", output);
+        Assert.Contains("Canvas/Level/Number: 1-1", Host.Screen());
+
+        GameProperties.max_level = 1;
+        Host.Swipe(0, "right");
+        Host.Swipe(1, "left");
+        Assert.Contains("Canvas/Finish/Next/Text: Exit", Host.Screen());
+        Host.Tap("Next");
+        Assert.StartsWith("== StageSelect", Host.Screen());
+    }
+}
