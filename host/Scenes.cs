@@ -99,8 +99,9 @@ static class Scenes
         GameObject levels = Ui("Levels", canvas, typeof(StageUpdate));
         for (int i = 0; i < 10; i++)
         {
-            GameObject level = Button("Level " + i, levels.transform, null, null);
-            level.AddComponent<LevelButton>().info = level.AddComponent<LevelInfo>();
+            GameObject level = Ui("Level " + i, levels.transform, typeof(Button), typeof(LevelInfo), typeof(LevelButton));
+            level.GetComponent<LevelButton>().info = level.GetComponent<LevelInfo>();
+            level.GetComponent<Button>().onClick.AddPersistentListener(level.GetComponent<LevelButton>(), "startLevel");
         }
         levels.SetActive(false);
         Make("LastStage").AddComponent<CheckLastStage>().levels = levels;

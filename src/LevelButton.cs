@@ -9,6 +9,18 @@ public class LevelButton : MonoBehaviour {
     /// </summary>
     public LevelInfo info;
 
+    /// <summary>
+    /// Click: hands this level, and its stage's last level, over to the game scene and starts it.
+    /// </summary>
+    public void startLevel()
+    {
+        GameProperties.class_level = info.class_level;
+        GameProperties.min_level = info.min_level;
+        GameProperties.max_level = info.max_level;
+        GameProperties.last_class = info.class_level;
+        Application.LoadLevel("GameLevel");
+    }
+
 	void Start () {
         
 	

@@ -289,3 +289,28 @@ public class PlayTests
         Assert.StartsWith("== StageSelect", Host.Screen());
     }
 }
+
+public class StageSelectTests
+{
+    [Fact]
+    public void AStageOpensItsUnlockedLevelsALevelStartsAndBackReopensTheStage()
+    {
+        Play.Start("StageSelect");
+        var level = new GridParser();
+        level.LoadHashOnly("stages/0/1");
+        SaveLoad.stages.info[level.hash] = new LevelScoreFieldV2 { hash = level.hash, is_unlocked = true };
+        SaveLoad.Save();
+        Assert.Contains("[StageOption 0]\n[StageOption 1]\n", Host.Screen());
+        Assert.DoesNotContain("[Level 0]", Host.Screen());
+
+        Host.Tap("StageOption 0");
+        Assert.Contains("[Level 0]\n[Level 1]\n[Level 2] (can't be pressed)\n", Host.Screen());
+        Host.Tap("Level 1");
+        Assert.StartsWith("== GameLevel", Host.Screen());
+        Assert.Contains("Canvas/Level/Number: 0-1", Host.Screen());
+
+        Host.Back();
+        Assert.StartsWith("== StageSelect", Host.Screen());
+        Assert.Contains("[Level 0]\n[Level 1]\n[Level 2] (can't be pressed)\n", Host.Screen());
+    }
+}
