@@ -83,7 +83,8 @@ static class Scenes
         Make("Store").AddComponent<ExampleWindowScript>();
         Transform canvas = Canvas();
         Button("Share", canvas, Make("Facebook").AddComponent<FacebookManager>(), "ShareOnFacebook");
-        Button("Buy", canvas, null, null).AddComponent<BuyMultiplier>();
+        GameObject buy = Button("Buy", canvas, null, null);
+        buy.GetComponent<Button>().onClick.AddPersistentListener(buy.AddComponent<BuyMultiplier>(), "buy");
         GoldCount(canvas);
     }
 

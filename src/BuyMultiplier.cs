@@ -1,4 +1,5 @@
 using UnityEngine;
+using Soomla.Store;
 
 public class BuyMultiplier : MonoBehaviour {
 
@@ -6,6 +7,11 @@ public class BuyMultiplier : MonoBehaviour {
 	void Start () {
 	}
 	
+	// Click: buys the test item through the store; ExampleWindowScript saves its flag once paid.
+	public void buy() {
+		StoreInventory.BuyItem(ExampleAssets.TEST_ID);
+	}
+
 	// Update is called once per frame
 	void Update () {
 		SaveLoad.Load();

@@ -71,6 +71,29 @@ namespace Soomla.Store
         public static Action<int> OnUnexpectedStoreError;
     }
 
+    // The platform's billing: unpaid, unless a test's own call pays it.
+    public static class Market
+    {
+        public static bool paid;
+    }
+
+    public static class StoreInventory
+    {
+        public static void BuyItem(string itemId)
+        {
+            PurchasableVirtualItem item = Array.Find(SoomlaStore.assets.GetGoods(), g => g.ItemId == itemId);
+            StoreEvents.OnItemPurchaseStarted?.Invoke(item);
+            StoreEvents.OnMarketPurchaseStarted?.Invoke(item);
+            if (!Market.paid)
+            {
+                Console.WriteLine("Market: " + itemId + " not paid");
+                return;
+            }
+            StoreEvents.OnMarketPurchase?.Invoke(item, "payload", new Dictionary<string, string>());
+            StoreEvents.OnItemPurchased?.Invoke(item, "payload");
+        }
+    }
+
     public static class SoomlaStore
     {
         internal static IStoreAssets assets;

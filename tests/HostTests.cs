@@ -314,3 +314,32 @@ public class StageSelectTests
         Assert.Contains("[Level 0]\n[Level 1]\n[Level 2] (can't be pressed)\n", Host.Screen());
     }
 }
+
+public class PurchaseTests
+{
+    [Fact]
+    public void BuyingIsUnpaidHereAndOncePaidTheButtonHidesAndGoldWinsDouble()
+    {
+        string save = Play.Start("MainMenu");
+        string output = Play.Output(() => Host.Tap("Buy"));
+        Assert.Contains("OnItemPurchaseStarted: " + ExampleAssets.TEST_ID, output);
+        Assert.Contains("OnMarketPurchaseStarted: " + ExampleAssets.TEST_ID, output);
+        Assert.DoesNotContain("OnItemPurchased", output);
+        SaveLoad.Load();
+        Assert.False(SaveLoad.meta.bool_values.ContainsKey("IAP_TEST"));
+        Assert.Contains("[Buy]", Host.Screen());
+
+        Soomla.Store.Market.paid = true;
+        try { output = Play.Output(() => Host.Tap("Buy")); }
+        finally { Soomla.Store.Market.paid = false; }
+        Assert.Contains("OnItemPurchased: " + ExampleAssets.TEST_ID, output);
+        SaveLoad.Load();
+        Assert.True(SaveLoad.meta.bool_values["IAP_TEST"]);
+        Assert.DoesNotContain("[Buy]", Host.Screen());
+
+        Host.Start("GameLevel", false, save);
+        Host.Swipe(0, "right");
+        Assert.Contains("Canvas/Finish/Panel/Win/Text: +20", Host.Screen());
+        Assert.Equal(20, Play.SavedGold());
+    }
+}
