@@ -88,10 +88,13 @@ public static class Host
             Vector3 at = i < 2 ? start : end;
             if (Application.platform == RuntimePlatform.Android)
                 Input.touches.Add(new Touch { phase = phases[i], position = at });
-            Input.mouse_position = at;
-            Input.mouse_down = i == 0;
-            Input.mouse_held = i < 2;
-            Input.mouse_up = i == 2;
+            else
+            {
+                Input.mouse_position = at;
+                Input.mouse_down = i == 0;
+                Input.mouse_held = i < 2;
+                Input.mouse_up = i == 2;
+            }
             Player.Frame();
         }
         Settle();
