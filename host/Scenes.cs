@@ -41,8 +41,7 @@ static class Scenes
     static GameObject Button(string name, Transform parent, UnityEngine.Object target, string method, params object[] args)
     {
         GameObject g = Ui(name, parent, typeof(Button));
-        if (target != null)
-            g.GetComponent<Button>().onClick.AddPersistentListener(target, method, args);
+        g.GetComponent<Button>().onClick.AddPersistentListener(target, method, args);
         return g;
     }
 
@@ -83,8 +82,8 @@ static class Scenes
         Make("Store").AddComponent<ExampleWindowScript>();
         Transform canvas = Canvas();
         Button("Share", canvas, Make("Facebook").AddComponent<FacebookManager>(), "ShareOnFacebook");
-        GameObject buy = Button("Buy", canvas, null, null);
-        buy.GetComponent<Button>().onClick.AddPersistentListener(buy.AddComponent<BuyMultiplier>(), "buy");
+        GameObject buy = Ui("Buy", canvas, typeof(Button), typeof(BuyMultiplier));
+        buy.GetComponent<Button>().onClick.AddPersistentListener(buy.GetComponent<BuyMultiplier>(), "buy");
         GoldCount(canvas);
     }
 
