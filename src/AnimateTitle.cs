@@ -9,8 +9,8 @@ public class AnimateTitle : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Reverses rotation once z leaves the five degree band; eulerAngles are 0 to 360, so
-		// values just below zero read near 360 and also trigger the flip.
-		if (transform.rotation.eulerAngles.z > 5.0f || transform.rotation.eulerAngles.z < -5.0f)
+		// the angle is taken as -180 to 180 first.
+		if (Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z) > 5.0f || Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z) < -5.0f)
 			direction *= -1.0f;
 		transform.Rotate (direction, direction, direction);
 	}

@@ -61,6 +61,14 @@ public class ExampleWindowScript : MonoBehaviour {
 		StoreEvents.OnItemPurchased         += OnItemPurchased;
 		StoreEvents.OnUnexpectedStoreError += 	OnUnexpectedStoreError;
 	}
+
+	void OnDestroy () {
+		StoreEvents.OnMarketPurchaseStarted -= OnMarketPurchaseStarted;
+		StoreEvents.OnMarketPurchase -= OnMarketPurchase;
+		StoreEvents.OnItemPurchaseStarted -= OnItemPurchaseStarted;
+		StoreEvents.OnItemPurchased -= OnItemPurchased;
+		StoreEvents.OnUnexpectedStoreError -= OnUnexpectedStoreError;
+	}
 	
 	public void OnMarketPurchaseStarted(PurchasableVirtualItem pvi) {
 		Debug.Log("OnMarketPurchaseStarted: " + pvi.ItemId);

@@ -103,9 +103,9 @@ public class GameController : MonoBehaviour {
         if (direction != 0 && !turn_running)
         {
             // The board wobbles back and forth, and the direction flips once the z tilt goes past
-            // 5 degrees. eulerAngles is reported in the range 0..360, so the < -5 test never
-            // fires.
-            if (transform.rotation.eulerAngles.z > 5 || transform.rotation.eulerAngles.z < -5)
+            // 5 degrees either way. eulerAngles is reported in the range 0..360, so it is taken
+            // as -180..180 first.
+            if (Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z) > 5 || Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z) < -5)
                 direction *= -1;
 
             transform.Rotate(this.direction, this.direction, this.direction);
@@ -625,9 +625,9 @@ public class GameController : MonoBehaviour {
         turns_left_to_star++;
         turns_elapsed--;
 
-        // Undoing a move while the hint button is active gives a hint count back and lowers the
-        // price again.
-        if(hint_count > 0 && hint_button.GetComponent<HintButton>().isEnabled())
+        // Undoing a hint move (hints are the first moves, unless they still wait for a free replay)
+        // gives a hint count back and lowers the price again.
+        if(hint_count > turns_elapsed && !hint_button.GetComponent<HintButton>().isFree())
         {
             hint_count--;
             hint_button.GetComponent<HintButton>().updateCostValue(hint_cost + hint_count*hint_increment);

@@ -83,6 +83,16 @@ public class HostTests
         Assert.Equal('0', Play.Cell(0, 1)[2]);
         Assert.Equal(15, Play.SavedGold());
         Assert.Contains("Canvas/Hint/Cost: 10", Host.Screen());
+
+        // Undoing back through the hint move gives the hint back: it costs 5 again and the next
+        // hint plays the first solution move once more.
+        Host.Swipe(1, "up");
+        Host.Tap("Undo");
+        Host.Tap("Undo");
+        Assert.Equal('0', Play.Cell(0, 0)[2]);
+        Assert.Contains("Canvas/Hint/Cost: 5", Host.Screen());
+        Host.Tap("Hint");
+        Assert.Equal('0', Play.Cell(0, 1)[2]);
     }
 
     [Fact]
@@ -174,29 +184,33 @@ public class HostTests
     }
 
     [Fact]
-    public void TheTitleAndTheBoardRockWithinFiveDegreesAndTheBackgroundCirclesWhereItStarted()
+    public void TheTitleAndTheBoardRockWithinFiveDegreesEitherWayAndTheBackgroundCirclesWhereItStarted()
     {
         Play.Start("MainMenu");
         Transform title = Player.Active<AnimateTitle>()[0].transform;
         Transform background = Player.Active<AnimateBackground>()[0].transform;
         Vector3 start = background.localPosition;
-        float highest = 0;
-        for (int i = 0; i < 1000; i++)
+        float highest = 0, lowest = 0;
+        for (int i = 0; i < 1300; i++)
         {
             Host.Frames(1);
             highest = Math.Max(highest, Tilt(title));
-            Assert.InRange(Tilt(title), -0.1f, 5.1f);
+            lowest = Math.Min(lowest, Tilt(title));
+            Assert.InRange(Tilt(title), -5.1f, 5.1f);
             Assert.InRange((background.localPosition - start).magnitude, 0f, 2.01f);
         }
-        Assert.True(highest > 4.9f);
+        Assert.True(highest > 4.9f && lowest < -4.9f);
 
         Play.Start("GameLevel");
         Transform board = Player.Active<GameController>()[0].transform;
-        for (int i = 0; i < 600; i++)
+        lowest = 0;
+        for (int i = 0; i < 800; i++)
         {
             Host.Frames(1);
-            Assert.InRange(Tilt(board), -0.1f, 5.1f);
+            lowest = Math.Min(lowest, Tilt(board));
+            Assert.InRange(Tilt(board), -5.1f, 5.1f);
         }
+        Assert.True(lowest < -4.9f);
     }
 
     [Fact]

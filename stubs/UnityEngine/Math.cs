@@ -99,5 +99,8 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
 
         public static float Abs(float f) => Math.Abs(f);
+
+        // The shortest turn from current to target, in -180..180 degrees.
+        public static float DeltaAngle(float current, float target) => (float)Math.IEEERemainder(target - current, 360);
     }
 }

@@ -20,9 +20,15 @@ namespace UnityEngine
 
         public static void Register(string scene, Action build) { scenes[scene] = build; }
 
-        // Clears the scene but for the objects kept through loads, and builds the named one.
+        // Clears the scene but for the objects kept through loads (calling OnDestroy on what goes),
+        // and builds the named one.
         public static void Load(string scene)
         {
+            var gone = new List<MonoBehaviour>();
+            foreach (GameObject g in roots.FindAll(g => !g.keep))
+                Collect(g.transform, gone);
+            foreach (MonoBehaviour b in gone)
+                Call(b, "OnDestroy");
             roots.RemoveAll(g => !g.keep);
             Application.loadedLevelName = scene;
             scenes[scene]();
