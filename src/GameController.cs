@@ -217,7 +217,7 @@ public class GameController : MonoBehaviour {
 
             // display the hint
             list[parser.list_solution[hint_count].block_id]
-                .GetComponent<DrawSquared>().MoveWithDirection((DrawSquared.Direction)parser.list_solution[hint_count].direction);
+                .GetComponent<DrawSquared>().MoveWithDirection(parser.list_solution[hint_count].direction);
 
             hint_count++;
             hint_button.GetComponent<HintButton>().updateCostValue(hint_cost + hint_count * hint_increment);
@@ -241,7 +241,7 @@ public class GameController : MonoBehaviour {
             {
                 movePiece(list[parser.list_solution[count].block_id].gameObject, 
                         list[parser.list_solution[count].block_id].transform.localPosition, 
-                        (DrawSquared.Direction)parser.list_solution[count].direction, false);
+                        parser.list_solution[count].direction, false);
                 
                 count++;
                 hint_bought = true;
@@ -307,7 +307,7 @@ public class GameController : MonoBehaviour {
                         // Row i maps to -z and column j maps to +x, so the grid is centred on the
                         // parent. On a 3-wide x_size the horizontal_offset is 1, and rows 0..2
                         // land at z = 1, 0 and -1.
-                        Vector3 pos = new Vector3((float)j - vertical_offset, 0, horizontal_offset - (float)i);
+                        Vector3 pos = new Vector3(j - vertical_offset, 0, horizontal_offset - i);
                         // Draw the cell of the input maze
                         grid_blocks[i,j] = (GameObject)Instantiate(grid_block_asset,
                          pos, Quaternion.identity);
@@ -338,8 +338,8 @@ public class GameController : MonoBehaviour {
                 if (grid_block.type == GridParser.BlockType.Cube)
                 {
                     // Move the cube to a top posittion at the beginning
-                    Vector3 pos = new Vector3((float)grid_block.y - vertical_offset, 0f,
-                    horizontal_offset - (float)grid_block.x);
+                    Vector3 pos = new Vector3(grid_block.y - vertical_offset, 0f,
+                    horizontal_offset - grid_block.x);
                     // The squared block is raised half a unit so that it sits on top of the cell.
                     // movePiece keeps this y and uses only x and z.
                     pos.y += 0.5f;
@@ -539,7 +539,7 @@ public class GameController : MonoBehaviour {
         }
         // The final (i, j) is mapped back to local space with the same offsets. If the loop never
         // ran, the result is the start position with its y kept.
-        Vector3 newLocation = new Vector3((float)j - vertical_offset, location.y, (horizontal_offset) - (float)i);
+        Vector3 newLocation = new Vector3(j - vertical_offset, location.y, (horizontal_offset) - i);
         if (!check_only)
         {
             game_block.transform.localPosition = newLocation;
