@@ -65,12 +65,12 @@ public class FinishScreen : MonoBehaviour {
                     = "Next";
 
         // Only x is rewritten; y and z are kept from the current layout.
-        Vector3 x = retry_button.GetComponent<RectTransform>().localPosition;
-        Vector3 y = next_button.GetComponent<RectTransform>().localPosition;
+        Vector3 retry_position = retry_button.GetComponent<RectTransform>().localPosition;
+        Vector3 next_position = next_button.GetComponent<RectTransform>().localPosition;
 
         // Both buttons are centred, but retry stays hidden here, so they never overlap on screen.
-        retry_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, x.y, x.z);
-        next_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, y.y, y.z);
+        retry_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, retry_position.y, retry_position.z);
+        next_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, next_position.y, next_position.z);
         
         finish_screen.SetActive(true);
         next_button.gameObject.SetActive(true);
@@ -125,13 +125,13 @@ public class FinishScreen : MonoBehaviour {
                 GetComponent<Text>().text
                     = "Next";
 
-        Vector3 x = retry_button.GetComponent<RectTransform>().localPosition;
-        Vector3 y = next_button.GetComponent<RectTransform>().localPosition;
+        Vector3 retry_position = retry_button.GetComponent<RectTransform>().localPosition;
+        Vector3 next_position = next_button.GetComponent<RectTransform>().localPosition;
 
         // Spreads the buttons apart; with the default 170 and default_pos 0, retry sits at x =
         // -170 and next at x = +170.
-        retry_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos - y_dist_buttons, x.y, x.z);
-        next_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos + y_dist_buttons, y.y, y.z);
+        retry_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos - y_dist_buttons, retry_position.y, retry_position.z);
+        next_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos + y_dist_buttons, next_position.y, next_position.z);
 
         finish_screen.SetActive(true);
         next_button.gameObject.SetActive(true);
@@ -155,12 +155,12 @@ public class FinishScreen : MonoBehaviour {
             GetComponent<Image>().
             color = GameColors.BRONZE;
 
-        Vector3 x = retry_button.GetComponent<RectTransform>().localPosition;
-        Vector3 y = next_button.GetComponent<RectTransform>().localPosition;
+        Vector3 retry_position = retry_button.GetComponent<RectTransform>().localPosition;
+        Vector3 next_position = next_button.GetComponent<RectTransform>().localPosition;
 
         // Centred like gold, but only retry is shown.
-        retry_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, x.y, x.z);
-        next_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, y.y, y.z);
+        retry_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, retry_position.y, retry_position.z);
+        next_button.GetComponent<RectTransform>().localPosition = new Vector3(default_pos, next_position.y, next_position.z);
 
         finish_screen.SetActive(true);
         retry_button.gameObject.SetActive(true);
