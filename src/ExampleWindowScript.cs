@@ -50,7 +50,7 @@ public class ExampleWindowScript : MonoBehaviour {
 	/// <summary>
 	/// Every store event is appended here after "&lt;nothing&gt;" with no separator.
 	/// </summary>
-	private string s = "<nothing>";
+	private string event_log = "<nothing>";
 	
 	// Use this for initialization
 	void Start () {
@@ -72,25 +72,25 @@ public class ExampleWindowScript : MonoBehaviour {
 	
 	public void OnMarketPurchaseStarted(PurchasableVirtualItem pvi) {
 		Debug.Log("OnMarketPurchaseStarted: " + pvi.ItemId);
-		s = s + "OnMarketPurchaseStarted: " + pvi.ItemId;
+		event_log = event_log + "OnMarketPurchaseStarted: " + pvi.ItemId;
 	}
 
 	public void OnMarketPurchase(PurchasableVirtualItem pvi, string str, Dictionary<string, string> dic) {
 		Debug.Log("OnMarketPurchase: " + pvi.ItemId + " " + str);
 		text = "OnMarketPurchase: " + pvi.ItemId + " " + str;
-		s = s + "OnMarketPurchase: " + pvi.ItemId;
+		event_log = event_log + "OnMarketPurchase: " + pvi.ItemId;
 	}
 	
 	public void OnItemPurchaseStarted(PurchasableVirtualItem pvi) {
 		Debug.Log("OnItemPurchaseStarted: " + pvi.ItemId);
 		text = "OnItemPurchaseStarted: " + pvi.ItemId;
-		s = s + "OnItemPurchaseStarted: " + pvi.ItemId;
+		event_log = event_log + "OnItemPurchaseStarted: " + pvi.ItemId;
 	}
 	
 	public void OnItemPurchased(PurchasableVirtualItem pvi, string str) {
 		Debug.Log("OnItemPurchased: " + pvi.ItemId + " " + str);
 		text = "OnItemPurchased: " + pvi.ItemId + " " + str;
-		s = s + "OnItemPurchased: " + pvi.ItemId;
+		event_log = event_log + "OnItemPurchased: " + pvi.ItemId;
 		// Reloading first keeps the other saved values when Save writes meta back. BuyMultiplier
 		// hides its button once this key exists.
 		SaveLoad.Load();
@@ -101,6 +101,6 @@ public class ExampleWindowScript : MonoBehaviour {
 	public void OnUnexpectedStoreError(int err) {
 		Debug.Log("OnUnexpectedErrorInStore: " + err);
 		text = "OnUnexpectedErrorInStore: " + err;
-		s = s + "OnUnexpectedErrorInStore: " + err;
+		event_log = event_log + "OnUnexpectedErrorInStore: " + err;
 	}
 }
