@@ -24,11 +24,11 @@ public class AnimateBackground : MonoBehaviour {
 	void Update () {
         // Adds the change between two points on a circle rather than an absolute position, so the
         // object orbits around wherever it started.
-        Vector3 temp = new Vector3((float) (System.Math.Sin (count + speed) - System.Math.Sin (count)) * radius,
+        Vector3 offset = new Vector3((float) (System.Math.Sin (count + speed) - System.Math.Sin (count)) * radius,
 		                              0.0f,
 		                         (float) (System.Math.Cos (count + speed) - System.Math.Cos (count)) * radius);
 
-		transform.localPosition =  current_pos + temp;
+		transform.localPosition =  current_pos + offset;
 		current_pos = transform.localPosition;
 		count += speed;
 		// Keeps the phase within one turn so float precision does not drift over long sessions.
