@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs of the game, played through the host's scenes as a player would, each in a fresh save.
+// What the game does, played through the host's scenes as a player would, each in a fresh save.
 static class Play
 {
     // Starts a scene with the chosen stage and level, and the gold already saved.
