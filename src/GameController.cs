@@ -105,7 +105,7 @@ public class GameController : MonoBehaviour {
             // The board wobbles back and forth, and the direction flips once the z tilt goes past
             // 5 degrees either way. eulerAngles is reported in the range 0..360, so it is taken
             // as -180..180 first.
-            if (Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z) > 5 || Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z) < -5)
+            if (Mathf.Abs(Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z)) > 5)
                 direction *= -1;
 
             transform.Rotate(this.direction, this.direction, this.direction);
